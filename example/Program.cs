@@ -1,5 +1,5 @@
 // The host's part: loads the plugin as the loader does, then initialises the body catalog as the
-// game does at start-up and prints the survivor that a player would see.
+// game does at start-up, prints the survivor that a player would see and presses its four skills.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -32,8 +32,31 @@ Console.WriteLine($"  can be stunned: {onHurt.canBeStunned}, hit-stunned: {onHur
 Console.WriteLine($"Added: {SurvivorAPI.Survivors.Count} survivor, {LoadoutAPI.SkillDefs.Count} skill defs, {SkillAPI.SkillFamilies.Count} skill families");
 
 SkillLocator skills = body.GetComponent<SkillLocator>();
+EntityStateMachine weapon = body.GetComponents<EntityStateMachine>().Single(machine => machine.customName == "Weapon");
 foreach ((string slot, GenericSkill skill) in new[] { ("primary", skills.primary), ("secondary", skills.secondary), ("utility", skills.utility), ("special", skills.special) })
 {
     SkillDef skillDef = skill.skillFamily.defaultSkillDef;
     Console.WriteLine($"{slot}: \"{skillDef.skillName}\" runs {skillDef.activationState.stateType.FullName} on the {skillDef.activationStateMachineName} machine");
+    BulletAttack.fired.Clear();
+    stats.timedBuffs.Clear();
+    if (!skill.ExecuteIfReady())
+    {
+        Console.WriteLine("  refused");
+        continue;
+    }
+    weapon.FixedUpdate();
+    EntityStates.BaseState state = weapon.state;
+    while (!weapon.IsInMainState())
+    {
+        weapon.FixedUpdate();
+    }
+    foreach (BulletAttack shot in BulletAttack.fired)
+    {
+        Console.WriteLine($"  fired {shot.bulletCount} pellets of {shot.damage} damage, force {shot.force}, range {shot.maxDistance}{(shot.tracerEffectPrefab != null ? ", tracer " + shot.tracerEffectPrefab.name : "")}");
+    }
+    foreach ((BuffIndex buff, float duration) in stats.timedBuffs)
+    {
+        Console.WriteLine($"  gave {buff} for {duration} s");
+    }
+    Console.WriteLine($"  ran {state.fixedAge:0.00} s, then back to main");
 }
