@@ -20,7 +20,7 @@ namespace BepInEx
         }
     }
 
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    [AttributeUsage(AttributeTargets.Class)]
     public class BepInDependency : Attribute
     {
         public enum DependencyFlags
