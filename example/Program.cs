@@ -39,11 +39,7 @@ foreach ((string slot, GenericSkill skill) in new[] { ("primary", skills.primary
     Console.WriteLine($"{slot}: \"{skillDef.skillName}\" runs {skillDef.activationState.stateType.FullName} on the {skillDef.activationStateMachineName} machine");
     BulletAttack.fired.Clear();
     stats.timedBuffs.Clear();
-    if (!skill.ExecuteIfReady())
-    {
-        Console.WriteLine("  refused");
-        continue;
-    }
+    skill.ExecuteIfReady();
     weapon.FixedUpdate();
     EntityStates.BaseState state = weapon.state;
     while (!weapon.IsInMainState())
