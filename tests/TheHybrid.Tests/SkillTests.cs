@@ -84,18 +84,14 @@ namespace TheHybrid.Tests
         }
 
         [Fact]
-        public void WithoutAuthorityBigIronFiresNothingAndNoBuffIsGiven()
+        public void WithoutAuthorityNoSkillFiresOrGivesABuff()
         {
-            Press(Skills.secondary, authority: false);
-            Assert.Empty(BulletAttack.fired);
-
-            Press(Skills.primary, authority: false);
-            Assert.Single(BulletAttack.fired);
-            Assert.Empty(Stats.timedBuffs);
-
-            Press(Skills.special, authority: false);
-            Assert.Single(BulletAttack.fired);
-            Assert.Empty(Stats.timedBuffs);
+            foreach (GenericSkill skill in new[] { Skills.primary, Skills.secondary, Skills.special })
+            {
+                Press(skill, authority: false);
+                Assert.Empty(BulletAttack.fired);
+                Assert.Empty(Stats.timedBuffs);
+            }
         }
 
         [Fact]

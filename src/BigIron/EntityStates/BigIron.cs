@@ -31,8 +31,8 @@ namespace BigIron.EntityStates
             // Zero minimum spread, so the pellets start on the aim line and only bloom widens
             // them.
             float num = 0f;
-            // Unlike the other two states, the bullets here are built and fired only on the
-            // authority client.
+            // As in the other two states, the bullets are built and fired only on the authority
+            // client.
             if (base.isAuthority)
             {
                 float maxDistance = 150f;

@@ -45,26 +45,29 @@ namespace BlastFromThePast.EntityStates
             float maxDistance = 200f;
             // Five pellets at 6x damage each. With base damage 9 at level 1, that is 54 per pellet
             // and 270 if all of them hit.
-            new BulletAttack
+            if (base.isAuthority)
             {
-                owner = base.gameObject,
-                weapon = base.gameObject,
-                origin = aimRay.origin,
-                aimVector = aimRay.direction,
-                minSpread = num,
-                maxSpread = base.characterBody.spreadBloomAngle,
-                bulletCount = 5u,
-                procCoefficient = 1f,
-                damage = 6f * base.damageStat,
-                force = 2f,
-                falloffModel = BulletAttack.FalloffModel.DefaultBullet,
-                hitEffectPrefab = hitEffectPrefab,
-                isCrit = isCrit,
-                HitEffectNormal = false,
-                stopperMask = LayerIndex.world.mask,
-                smartCollision = true,
-                maxDistance = maxDistance
-                }.Fire();
+                new BulletAttack
+                {
+                    owner = base.gameObject,
+                    weapon = base.gameObject,
+                    origin = aimRay.origin,
+                    aimVector = aimRay.direction,
+                    minSpread = num,
+                    maxSpread = base.characterBody.spreadBloomAngle,
+                    bulletCount = 5u,
+                    procCoefficient = 1f,
+                    damage = 6f * base.damageStat,
+                    force = 2f,
+                    falloffModel = BulletAttack.FalloffModel.DefaultBullet,
+                    hitEffectPrefab = hitEffectPrefab,
+                    isCrit = isCrit,
+                    HitEffectNormal = false,
+                    stopperMask = LayerIndex.world.mask,
+                    smartCollision = true,
+                    maxDistance = maxDistance
+                    }.Fire();
+            }
         }
         
         

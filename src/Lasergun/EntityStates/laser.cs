@@ -47,27 +47,30 @@ namespace Lasergun.EntityStates
             float maxDistance = 300f;
             // Three pellets at 1x damage, so 9 each at base damage 9 and 27 in total, with the
             // longest range of the three attacks at 300.
-            new BulletAttack
+            if (base.isAuthority)
             {
-                owner = base.gameObject,
-                weapon = base.gameObject,
-                origin = aimRay.origin,
-                aimVector = aimRay.direction,
-                minSpread = num,
-                maxSpread = base.characterBody.spreadBloomAngle,
-                bulletCount = 3u,
-                procCoefficient = 1f,
-                damage = 1f * base.damageStat,
-                force = 3f,
-                falloffModel = BulletAttack.FalloffModel.DefaultBullet,
-                tracerEffectPrefab = tracerEffectPrefab,
-                hitEffectPrefab = hitEffectPrefab,
-                isCrit = isCrit,
-                HitEffectNormal = false,
-                stopperMask = LayerIndex.world.mask,
-                smartCollision = true,
-                maxDistance = maxDistance
-            }.Fire();
+                new BulletAttack
+                {
+                    owner = base.gameObject,
+                    weapon = base.gameObject,
+                    origin = aimRay.origin,
+                    aimVector = aimRay.direction,
+                    minSpread = num,
+                    maxSpread = base.characterBody.spreadBloomAngle,
+                    bulletCount = 3u,
+                    procCoefficient = 1f,
+                    damage = 1f * base.damageStat,
+                    force = 3f,
+                    falloffModel = BulletAttack.FalloffModel.DefaultBullet,
+                    tracerEffectPrefab = tracerEffectPrefab,
+                    hitEffectPrefab = hitEffectPrefab,
+                    isCrit = isCrit,
+                    HitEffectNormal = false,
+                    stopperMask = LayerIndex.world.mask,
+                    smartCollision = true,
+                    maxDistance = maxDistance
+                }.Fire();
+            }
         }
 
 
