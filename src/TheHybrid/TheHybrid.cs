@@ -33,12 +33,12 @@ namespace TheHybrid
 
 
             //skill removal
-            foreach (GenericSkill obj in TheHybridBody.GetComponentsInChildren<GenericSkill>())
+            foreach (GenericSkill skill in TheHybridBody.GetComponentsInChildren<GenericSkill>())
             {
                 // DestroyImmediate is used so the inherited skills are gone before the new
                 // GenericSkill components are added. A deferred Destroy would leave them alive
                 // during setup.
-                UnityEngine.Object.DestroyImmediate(obj);
+                UnityEngine.Object.DestroyImmediate(skill);
             }
 
             SkillLocator skillLocator = TheHybridBody.GetComponent<SkillLocator>();
@@ -47,32 +47,32 @@ namespace TheHybrid
             skillLocator.SetFieldValue<GenericSkill[]>("allSkills", new GenericSkill[0]);
 
             skillLocator.primary = TheHybridBody.AddComponent<GenericSkill>();
-            SkillFamily newFamily = ScriptableObject.CreateInstance<SkillFamily>();
+            SkillFamily primaryFamily = ScriptableObject.CreateInstance<SkillFamily>();
             // Each family gets exactly one empty variant slot. Skills() fills index 0, so it must
             // run after all four slots exist.
-            newFamily.variants = new SkillFamily.Variant[1];
-            SkillAPI.AddSkillFamily(newFamily);
+            primaryFamily.variants = new SkillFamily.Variant[1];
+            SkillAPI.AddSkillFamily(primaryFamily);
             // The family is written to the private field through reflection because the component
             // was just added and has no family of its own.
-            skillLocator.primary.SetFieldValue("_skillFamily", newFamily);
+            skillLocator.primary.SetFieldValue("_skillFamily", primaryFamily);
 
             skillLocator.secondary = TheHybridBody.AddComponent<GenericSkill>();
-            SkillFamily newFamily2 = ScriptableObject.CreateInstance<SkillFamily>();
-            newFamily2.variants = new SkillFamily.Variant[1];
-            SkillAPI.AddSkillFamily(newFamily2);
-            skillLocator.secondary.SetFieldValue("_skillFamily", newFamily2);
+            SkillFamily secondaryFamily = ScriptableObject.CreateInstance<SkillFamily>();
+            secondaryFamily.variants = new SkillFamily.Variant[1];
+            SkillAPI.AddSkillFamily(secondaryFamily);
+            skillLocator.secondary.SetFieldValue("_skillFamily", secondaryFamily);
 
             skillLocator.utility = TheHybridBody.AddComponent<GenericSkill>();
-            SkillFamily newFamily3 = ScriptableObject.CreateInstance<SkillFamily>();
-            newFamily3.variants = new SkillFamily.Variant[1];
-            SkillAPI.AddSkillFamily(newFamily3);
-            skillLocator.utility.SetFieldValue("_skillFamily", newFamily3);
+            SkillFamily utilityFamily = ScriptableObject.CreateInstance<SkillFamily>();
+            utilityFamily.variants = new SkillFamily.Variant[1];
+            SkillAPI.AddSkillFamily(utilityFamily);
+            skillLocator.utility.SetFieldValue("_skillFamily", utilityFamily);
 
             skillLocator.special = TheHybridBody.AddComponent<GenericSkill>();
-            SkillFamily newFamily4 = ScriptableObject.CreateInstance<SkillFamily>();
-            newFamily4.variants = new SkillFamily.Variant[1];
-            SkillAPI.AddSkillFamily(newFamily4);
-            skillLocator.special.SetFieldValue("_skillFamily", newFamily4);
+            SkillFamily specialFamily = ScriptableObject.CreateInstance<SkillFamily>();
+            specialFamily.variants = new SkillFamily.Variant[1];
+            SkillAPI.AddSkillFamily(specialFamily);
+            skillLocator.special.SetFieldValue("_skillFamily", specialFamily);
 
 
             //skill definition assigning
@@ -80,20 +80,20 @@ namespace TheHybrid
 
 
             //stats
-            CharacterBody component = TheHybridBody.GetComponent<CharacterBody>();
+            CharacterBody characterBody = TheHybridBody.GetComponent<CharacterBody>();
             // Level scaling example: at level 10, max health is 600 + 9 × 50 = 1050 and damage is
             // 9 + 9 × 1 = 18.
-            component.baseDamage = 9f;
-            component.levelDamage = 1f;
-            component.baseCrit = 5f;
-            component.levelCrit = 0.25f;
-            component.baseMaxHealth = 600f;
-            component.levelMaxHealth = 50f;
-            component.baseArmor = 70f;
-            component.baseRegen = 5f;
-            component.levelRegen = 0.5f;
-            component.baseMoveSpeed = 12f;
-            component.baseAttackSpeed = 1.1f;
+            characterBody.baseDamage = 9f;
+            characterBody.levelDamage = 1f;
+            characterBody.baseCrit = 5f;
+            characterBody.levelCrit = 0.25f;
+            characterBody.baseMaxHealth = 600f;
+            characterBody.levelMaxHealth = 50f;
+            characterBody.baseArmor = 70f;
+            characterBody.baseRegen = 5f;
+            characterBody.levelRegen = 0.5f;
+            characterBody.baseMoveSpeed = 12f;
+            characterBody.baseAttackSpeed = 1.1f;
 
 
             // The component is added first, because the three lines that follow look it up and
@@ -118,7 +118,7 @@ namespace TheHybrid
             body.baseNameToken = "TheHybrid";
             body.crosshairPrefab = Resources.Load<GameObject>("prefabs/crosshair/standardcrosshair");
 
-            SurvivorDef bodyPref = new SurvivorDef
+            SurvivorDef survivorDef = new SurvivorDef
             {
                 bodyPrefab = TheHybridBody,
                 descriptionToken = Environment.NewLine + "Hybrid The son of the maker of the Order and the Brother of the Wild trough his life Seperated from his familey because of the evil corp of VileIcro has forced him into fighting for his survival to stay alive" + Environment.NewLine,
@@ -130,7 +130,7 @@ namespace TheHybrid
 
             // The survivor definition refers to the same prefab that was registered with the
             // catalog above.
-            SurvivorAPI.AddSurvivor(bodyPref);
+            SurvivorAPI.AddSurvivor(survivorDef);
 
 
             // assigning the character an orbital drop pod
@@ -184,13 +184,12 @@ namespace TheHybrid
             myPrimary.skillNameToken = "Thompson submachine";
             LoadoutAPI.AddSkillDef(myPrimary);
 
-            GameObject newBody = TheHybridBody;
-            SkillLocator hi1 = newBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = TheHybridBody.GetComponent<SkillLocator>();
 
             // The family comes from the locator's primary slot set up in Awake, so index 0 is the
             // only valid slot.
-            SkillFamily family = hi1.primary.skillFamily;
-            family.variants[0] = new SkillFamily.Variant
+            SkillFamily primaryFamily = skillLocator.primary.skillFamily;
+            primaryFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = myPrimary,
                 unlockableName = "",
@@ -199,104 +198,104 @@ namespace TheHybrid
 
 
             //secondary
-            SkillDef mySecondary2 = ScriptableObject.CreateInstance<SkillDef>();
-            mySecondary2.activationState = new SerializableEntityStateType(typeof(BigIron.EntityStates.BigIron));
-            mySecondary2.activationStateMachineName = "Weapon";
-            mySecondary2.baseMaxStock = 1;
+            SkillDef mySecondary = ScriptableObject.CreateInstance<SkillDef>();
+            mySecondary.activationState = new SerializableEntityStateType(typeof(BigIron.EntityStates.BigIron));
+            mySecondary.activationStateMachineName = "Weapon";
+            mySecondary.baseMaxStock = 1;
             // One charge, recovered 1.5 s after the state ends, because
             // beginSkillCooldownOnSkillEnd is set.
-            mySecondary2.baseRechargeInterval = 1.5f;
-            mySecondary2.beginSkillCooldownOnSkillEnd = true;
-            mySecondary2.canceledFromSprinting = false;
-            mySecondary2.fullRestockOnAssign = true;
-            mySecondary2.interruptPriority = EntityStates.InterruptPriority.Any;
-            mySecondary2.isBullets = true;
-            mySecondary2.isCombatSkill = false;
-            mySecondary2.mustKeyPress = false;
-            mySecondary2.noSprint = true;
-            mySecondary2.rechargeStock = 1;
-            mySecondary2.requiredStock = 1;
-            mySecondary2.shootDelay = 0.1f;
-            mySecondary2.stockToConsume = 1;
-            mySecondary2.icon = Resources.Load<GameObject>("Prefabs/CharacterBodies/TreebotBody").GetComponents<GenericSkill>()[2].skillFamily.defaultSkillDef.icon;
-            mySecondary2.skillDescriptionToken = "Hybrid uses his body power to unleash a magnetic force that launch enemys away from him";
-            mySecondary2.skillName = "ForceOfNature";
-            mySecondary2.skillNameToken = "Force of Nature";
-            LoadoutAPI.AddSkillDef(mySecondary2);
-            SkillFamily family3 = hi1.secondary.skillFamily;
-            family3.variants[0] = new SkillFamily.Variant
+            mySecondary.baseRechargeInterval = 1.5f;
+            mySecondary.beginSkillCooldownOnSkillEnd = true;
+            mySecondary.canceledFromSprinting = false;
+            mySecondary.fullRestockOnAssign = true;
+            mySecondary.interruptPriority = EntityStates.InterruptPriority.Any;
+            mySecondary.isBullets = true;
+            mySecondary.isCombatSkill = false;
+            mySecondary.mustKeyPress = false;
+            mySecondary.noSprint = true;
+            mySecondary.rechargeStock = 1;
+            mySecondary.requiredStock = 1;
+            mySecondary.shootDelay = 0.1f;
+            mySecondary.stockToConsume = 1;
+            mySecondary.icon = Resources.Load<GameObject>("Prefabs/CharacterBodies/TreebotBody").GetComponents<GenericSkill>()[2].skillFamily.defaultSkillDef.icon;
+            mySecondary.skillDescriptionToken = "Hybrid uses his body power to unleash a magnetic force that launch enemys away from him";
+            mySecondary.skillName = "ForceOfNature";
+            mySecondary.skillNameToken = "Force of Nature";
+            LoadoutAPI.AddSkillDef(mySecondary);
+            SkillFamily secondaryFamily = skillLocator.secondary.skillFamily;
+            secondaryFamily.variants[0] = new SkillFamily.Variant
             {
-                skillDef = mySecondary2,
+                skillDef = mySecondary,
                 unlockableName = "",
-                viewableNode = new ViewablesCatalog.Node(mySecondary2.skillNameToken, false, null)
+                viewableNode = new ViewablesCatalog.Node(mySecondary.skillNameToken, false, null)
             };
 
 
             //utility
-            SkillDef myUtility3 = ScriptableObject.CreateInstance<SkillDef>();
-            myUtility3.activationState = new SerializableEntityStateType(typeof(EntityStates.Huntress.BlinkState));
+            SkillDef myUtility = ScriptableObject.CreateInstance<SkillDef>();
+            myUtility.activationState = new SerializableEntityStateType(typeof(EntityStates.Huntress.BlinkState));
             // The blink runs on the same "Weapon" machine as the attacks, so it cannot overlap
             // with a shot.
-            myUtility3.activationStateMachineName = "Weapon";
-            myUtility3.baseMaxStock = 1;
-            myUtility3.baseRechargeInterval = 1f;
-            myUtility3.beginSkillCooldownOnSkillEnd = true;
-            myUtility3.canceledFromSprinting = false;
-            myUtility3.fullRestockOnAssign = true;
-            myUtility3.interruptPriority = InterruptPriority.Any;
-            myUtility3.isBullets = true;
-            myUtility3.isCombatSkill = false;
-            myUtility3.mustKeyPress = false;
-            myUtility3.noSprint = true;
-            myUtility3.rechargeStock = 1;
-            myUtility3.requiredStock = 1;
-            myUtility3.shootDelay = 0.5f;
-            myUtility3.stockToConsume = 1;
-            myUtility3.icon = Resources.Load<GameObject>("Prefabs/CharacterBodies/CommandoBody").GetComponents<GenericSkill>()[1].skillFamily.defaultSkillDef.icon;
-            myUtility3.skillDescriptionToken = "Hybrid uses his phase shift drive to teleport in the direction you desire";
-            myUtility3.skillName = "shifty";
-            myUtility3.skillNameToken = "Phase Shift";
-            LoadoutAPI.AddSkillDef(myUtility3);
-            SkillFamily family4 = hi1.utility.skillFamily;
-            family4.variants[0] = new SkillFamily.Variant
+            myUtility.activationStateMachineName = "Weapon";
+            myUtility.baseMaxStock = 1;
+            myUtility.baseRechargeInterval = 1f;
+            myUtility.beginSkillCooldownOnSkillEnd = true;
+            myUtility.canceledFromSprinting = false;
+            myUtility.fullRestockOnAssign = true;
+            myUtility.interruptPriority = InterruptPriority.Any;
+            myUtility.isBullets = true;
+            myUtility.isCombatSkill = false;
+            myUtility.mustKeyPress = false;
+            myUtility.noSprint = true;
+            myUtility.rechargeStock = 1;
+            myUtility.requiredStock = 1;
+            myUtility.shootDelay = 0.5f;
+            myUtility.stockToConsume = 1;
+            myUtility.icon = Resources.Load<GameObject>("Prefabs/CharacterBodies/CommandoBody").GetComponents<GenericSkill>()[1].skillFamily.defaultSkillDef.icon;
+            myUtility.skillDescriptionToken = "Hybrid uses his phase shift drive to teleport in the direction you desire";
+            myUtility.skillName = "shifty";
+            myUtility.skillNameToken = "Phase Shift";
+            LoadoutAPI.AddSkillDef(myUtility);
+            SkillFamily utilityFamily = skillLocator.utility.skillFamily;
+            utilityFamily.variants[0] = new SkillFamily.Variant
             {
-                skillDef = myUtility3,
+                skillDef = myUtility,
                 unlockableName = "",
-                viewableNode = new ViewablesCatalog.Node(myUtility3.skillNameToken, false, null)
+                viewableNode = new ViewablesCatalog.Node(myUtility.skillNameToken, false, null)
             };
 
 
             //special
-            SkillDef mySpecial4 = ScriptableObject.CreateInstance<SkillDef>();
-            mySpecial4.activationState = new SerializableEntityStateType(typeof(BlastFromThePast.EntityStates.Past));
-            mySpecial4.activationStateMachineName = "Weapon";
-            mySpecial4.baseMaxStock = 1;
+            SkillDef mySpecial = ScriptableObject.CreateInstance<SkillDef>();
+            mySpecial.activationState = new SerializableEntityStateType(typeof(BlastFromThePast.EntityStates.Past));
+            mySpecial.activationStateMachineName = "Weapon";
+            mySpecial.baseMaxStock = 1;
             // The special has a 3 s cooldown counted from the end of the state. With
             // fullRestockOnAssign false, it does not start with a full stock when assigned.
-            mySpecial4.baseRechargeInterval = 3f;
-            mySpecial4.beginSkillCooldownOnSkillEnd = true;
-            mySpecial4.canceledFromSprinting = false;
-            mySpecial4.fullRestockOnAssign = false;
-            mySpecial4.interruptPriority = EntityStates.InterruptPriority.Any;
-            mySpecial4.isBullets = true;
-            mySpecial4.isCombatSkill = false;
-            mySpecial4.mustKeyPress = false;
-            mySpecial4.noSprint = true;
-            mySpecial4.rechargeStock = 1;
-            mySpecial4.requiredStock = 1;
-            mySpecial4.shootDelay = 0.3f;
-            mySpecial4.stockToConsume = 1;
-            mySpecial4.icon = Resources.Load<GameObject>("Prefabs/CharacterBodies/EngiBody").GetComponents<GenericSkill>()[2].skillFamily.defaultSkillDef.icon;
-            mySpecial4.skillDescriptionToken = "Hybrid OVERLOAD his cooler core to blast icecicles causing overheat (adds fire dmg to your other abilites)";
-            mySpecial4.skillName = "frozens";
-            mySpecial4.skillNameToken = "BlastFromThePast";
-            LoadoutAPI.AddSkillDef(mySpecial4);
-            SkillFamily family5 = hi1.special.skillFamily;
-            family5.variants[0] = new SkillFamily.Variant
+            mySpecial.baseRechargeInterval = 3f;
+            mySpecial.beginSkillCooldownOnSkillEnd = true;
+            mySpecial.canceledFromSprinting = false;
+            mySpecial.fullRestockOnAssign = false;
+            mySpecial.interruptPriority = EntityStates.InterruptPriority.Any;
+            mySpecial.isBullets = true;
+            mySpecial.isCombatSkill = false;
+            mySpecial.mustKeyPress = false;
+            mySpecial.noSprint = true;
+            mySpecial.rechargeStock = 1;
+            mySpecial.requiredStock = 1;
+            mySpecial.shootDelay = 0.3f;
+            mySpecial.stockToConsume = 1;
+            mySpecial.icon = Resources.Load<GameObject>("Prefabs/CharacterBodies/EngiBody").GetComponents<GenericSkill>()[2].skillFamily.defaultSkillDef.icon;
+            mySpecial.skillDescriptionToken = "Hybrid OVERLOAD his cooler core to blast icecicles causing overheat (adds fire dmg to your other abilites)";
+            mySpecial.skillName = "frozens";
+            mySpecial.skillNameToken = "BlastFromThePast";
+            LoadoutAPI.AddSkillDef(mySpecial);
+            SkillFamily specialFamily = skillLocator.special.skillFamily;
+            specialFamily.variants[0] = new SkillFamily.Variant
             {
-                skillDef = mySpecial4,
+                skillDef = mySpecial,
                 unlockableName = "",
-                viewableNode = new ViewablesCatalog.Node(mySpecial4.skillNameToken, false, null)
+                viewableNode = new ViewablesCatalog.Node(mySpecial.skillNameToken, false, null)
             };
         }
     }
