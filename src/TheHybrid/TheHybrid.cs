@@ -44,7 +44,7 @@ namespace TheHybrid
             SkillLocator skillLocator = TheHybridBody.GetComponent<SkillLocator>();
             // The locator's cached skill array is emptied so it does not keep references to the
             // destroyed components.
-            skillLocator.SetFieldValue<GenericSkill[]>("allSkills", new GenericSkill[0]);
+            skillLocator.SetFieldValue("allSkills", new GenericSkill[0]);
 
             skillLocator.primary = TheHybridBody.AddComponent<GenericSkill>();
             SkillFamily primaryFamily = ScriptableObject.CreateInstance<SkillFamily>();

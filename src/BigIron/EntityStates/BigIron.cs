@@ -28,14 +28,10 @@ namespace BigIron.EntityStates
             base.PlayAnimation("Gesture, Override", "FireRevolver");
             Util.PlaySound(global::EntityStates.VagrantMonster.FireMegaNova.novaSoundString, base.gameObject);
             bool isCrit = base.RollCrit();
-            // Zero minimum spread, so the pellets start on the aim line and only bloom widens
-            // them.
-            float num = 0f;
             // As in the other two states, the bullets are built and fired only on the authority
             // client.
             if (base.isAuthority)
             {
-                float maxDistance = 150f;
                 // The force of 5000 is what produces the knockback, far above the 2 to 5 used by
                 // the other attacks. Damage is 4x per pellet, so 36 each at base damage 9.
                 new BulletAttack
@@ -44,7 +40,9 @@ namespace BigIron.EntityStates
                     weapon = base.gameObject,
                     origin = aimRay.origin,
                     aimVector = aimRay.direction,
-                    minSpread = num,
+                    // Zero minimum spread, so the pellets start on the aim line and only bloom
+                    // widens them.
+                    minSpread = 0f,
                     maxSpread = base.characterBody.spreadBloomAngle,
                     bulletCount = 2u,
                     procCoefficient = 1f,
@@ -56,7 +54,7 @@ namespace BigIron.EntityStates
                     HitEffectNormal = false,
                     stopperMask = LayerIndex.world.mask,
                     smartCollision = true,
-                    maxDistance = maxDistance
+                    maxDistance = 150f
                 }.Fire();
             }
         }

@@ -39,10 +39,6 @@ namespace BlastFromThePast.EntityStates
                 SendBuff.AddTimedBuff(base.characterBody, RoR2.BuffIndex.Overheat, 0.5f, 1);
             }
             bool isCrit = base.RollCrit();
-            // The minimum spread is 5 degrees, so the five pellets fan out even when there is no
-            // spread bloom.
-            float num = 5f;
-            float maxDistance = 200f;
             // Five pellets at 6x damage each. With base damage 9 at level 1, that is 54 per pellet
             // and 270 if all of them hit.
             if (base.isAuthority)
@@ -53,7 +49,9 @@ namespace BlastFromThePast.EntityStates
                     weapon = base.gameObject,
                     origin = aimRay.origin,
                     aimVector = aimRay.direction,
-                    minSpread = num,
+                    // The minimum spread is 5 degrees, so the five pellets fan out even when there
+                    // is no spread bloom.
+                    minSpread = 5f,
                     maxSpread = base.characterBody.spreadBloomAngle,
                     bulletCount = 5u,
                     procCoefficient = 1f,
@@ -65,7 +63,7 @@ namespace BlastFromThePast.EntityStates
                     HitEffectNormal = false,
                     stopperMask = LayerIndex.world.mask,
                     smartCollision = true,
-                    maxDistance = maxDistance
+                    maxDistance = 200f
                     }.Fire();
             }
         }

@@ -42,9 +42,6 @@ namespace Lasergun.EntityStates
             // holding fire keeps it refreshed.
             if (base.isAuthority) SendBuff.AddTimedBuff(base.characterBody, RoR2.BuffIndex.TPHealingNova, 0.1f, 1);
             bool isCrit = base.RollCrit();
-            // A 1 degree minimum spread keeps the pellets slightly apart on the first shot.
-            float num = 1f;
-            float maxDistance = 300f;
             // Three pellets at 1x damage, so 9 each at base damage 9 and 27 in total, with the
             // longest range of the three attacks at 300.
             if (base.isAuthority)
@@ -55,7 +52,8 @@ namespace Lasergun.EntityStates
                     weapon = base.gameObject,
                     origin = aimRay.origin,
                     aimVector = aimRay.direction,
-                    minSpread = num,
+                    // A 1 degree minimum spread keeps the pellets slightly apart on the first shot.
+                    minSpread = 1f,
                     maxSpread = base.characterBody.spreadBloomAngle,
                     bulletCount = 3u,
                     procCoefficient = 1f,
@@ -68,7 +66,7 @@ namespace Lasergun.EntityStates
                     HitEffectNormal = false,
                     stopperMask = LayerIndex.world.mask,
                     smartCollision = true,
-                    maxDistance = maxDistance
+                    maxDistance = 300f
                 }.Fire();
             }
         }
