@@ -34,9 +34,9 @@ namespace BlastFromThePast.EntityStates
             // once per cast rather than once per peer.
             if (base.isAuthority)
             {
-                // Overheat lasts 0.5 s, the same as baseDuration, so at attack speed 1 it ends as
-                // the state exits. At higher attack speeds it outlasts the state.
-                SendBuff.AddTimedBuff(base.characterBody, RoR2.BuffIndex.Overheat, 0.5f, 1);
+                // Overheat lasts baseDuration, so at attack speed 1 it ends as the state exits. At
+                // higher attack speeds it outlasts the state.
+                SendBuff.AddTimedBuff(base.characterBody, RoR2.BuffIndex.Overheat, this.baseDuration, 1);
             }
             bool isCrit = base.RollCrit();
             // Five pellets at 6x damage each. With base damage 9 at level 1, that is 54 per pellet

@@ -38,9 +38,9 @@ namespace Lasergun.EntityStates
             // shot.
             base.PlayAnimation("Gesture", "FireFMJ", "FireFMJ.playbackRate", this.duration);
             Util.PlaySound(global::EntityStates.ClayBruiser.Weapon.MinigunFire.fireSound, base.gameObject);
-            // A 0.1 s buff matching baseDuration is applied each shot on the authority client, so
-            // holding fire keeps it refreshed.
-            if (base.isAuthority) SendBuff.AddTimedBuff(base.characterBody, RoR2.BuffIndex.TPHealingNova, 0.1f, 1);
+            // A buff lasting baseDuration is applied each shot on the authority client, so holding
+            // fire keeps it refreshed.
+            if (base.isAuthority) SendBuff.AddTimedBuff(base.characterBody, RoR2.BuffIndex.TPHealingNova, this.baseDuration, 1);
             bool isCrit = base.RollCrit();
             // Three pellets at 1x damage, so 9 each at base damage 9 and 27 in total, with the
             // longest range of the three attacks at 300.
